@@ -20,7 +20,7 @@ public class LookItem : MonoBehaviour
         // Set on both look-at and look-away, so it keeps the tag of the last item looked at.
         playMgrScr.pointedItem = tag;
 
-        if (playMgrScr.gameMode == PlayManager.E_GAMEMODE.LEARNING
+        if (playMgrScr.gameMode == PlayManager.GameMode.LEARNING
             && playMgrScr.gameLevel == (int)PlayManager.E_LEARNINGMODE.SHOW_COFFEE_STUFF)
         {
             SetDeviceScaleUp(isLookAt);

@@ -21,7 +21,7 @@ public class LookItem2 : MonoBehaviour
         // Set on both look-at and look-away, so it keeps the last item looked at.
         playMgrScr.pointedItem = tag;
 
-        if (playMgrScr.gameMode == PlayManager2.E_GAMEMODE.LEARNING
+        if (playMgrScr.gameMode == PlayManager2.GameMode.LEARNING
             && playMgrScr.gameLevel == (int)PlayManager2.E_LEARNINGMODE.SHOW_COFFEE_STUFF)
         {
             SetDeviceScaleUp(isLookAt);

@@ -1128,5 +1128,6 @@ public class PlayManager : MonoBehaviour
     #region Enumerators
     public enum GameMenu { ESPRESSO, LATTE, AMERICANO };
     public enum GameMode { LEARNING, TESTING };
+    public enum E_LEARNINGMODE { SHOW_COFFEE_STUFF = 0 };
     #endregion
 }

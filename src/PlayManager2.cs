@@ -10,6 +10,7 @@ public class PlayManager2 : MonoBehaviour
 {
     public enum GameMenu { ESPRESSO, LATTE, AMERICANO }
     public enum GameMode { LEARNING, TESTING }
+    public enum E_LEARNINGMODE { SHOW_COFFEE_STUFF = 0 }
 
     private static int ITEM_DISHCLOTH = 0;
     private static int ITEM_SHOT1 = 1;
