@@ -1,7 +1,6 @@
 // The start's scenes: each scene's objects, tags, parts and inspector values, built in code and
 // registered with the stand-in's SceneManager under the scene's name. Art, sounds, clips, materials
-// and sprites are blank placeholders that carry only a name.
-using System;
+// and sprites are blank placeholders that carry only a name; effect prefabs are hidden objects.
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -93,58 +92,60 @@ public static class Scenes
         Pointer.Button("testing", testing, () => menu.OnClickModeBtn(2));
     }
 
-    /// <summary>What both drink scenes share: the manager object with its guide panel, the buttons,
-    /// effects, panels and sounds.</summary>
-    sealed class Bar
-    {
-        public GameObject manager, playButton, mainButton, grinderButton, burst, steam, flare, powder,
-            moviePanel, timerPanel, resultsPanel, barGrinder, barSteam, barCoffee;
-        public Text timerText;
-        public AudioClip ok = Blank<AudioClip>("OK"), no = Blank<AudioClip>("NO"),
-            page = Blank<AudioClip>("page"), grind = Blank<AudioClip>("grinder");
-        public VideoClip clip = Blank<VideoClip>("movie");
-    }
-
-    static Bar BuildBar(Action<GameObject> addManager)
+    /// <summary>What both drink scenes share: the object named PlayManager with its guide panel, and
+    /// the buttons, effects, panels and sounds that both managers take under the same field names.</summary>
+    static T BuildBar<T>() where T : MonoBehaviour, new()
     {
         Rig();
-        Bar bar = new Bar();
         GameObject guidePanel = Obj("GuidePanel", "GUIDE_PANEL", x: 0f, y: 5f, z: 0f);
-        bar.resultsPanel = Obj("ResultsPanel", shown: false);
+        GameObject resultsPanel = Obj("ResultsPanel", shown: false);
         GameObject returnTag = Obj("ReturnTag", shown: false);
-        bar.manager = Obj("PlayManager");
-        bar.manager.AddComponent<AudioSource>();
-        GuidePanelMgr guide = bar.manager.AddComponent<GuidePanelMgr>();
+        GameObject go = Obj("PlayManager");
+        go.AddComponent<AudioSource>();
+        GuidePanelMgr guide = go.AddComponent<GuidePanelMgr>();
         guide.titleText = Label("GuideTitle", guidePanel).gameObject;
         guide.bodyText = Label("GuideBody", guidePanel).gameObject;
-        guide.resultsBody = Label("ResultsBody", bar.resultsPanel);
+        guide.resultsBody = Label("ResultsBody", resultsPanel);
         guide.star_full = Blank<Sprite>("star_full");
         guide.star_empty = Blank<Sprite>("star_empty");
-        for (int i = 0; i < 5; i++) guide.star[i] = Obj("Star" + (i + 1), parent: bar.resultsPanel);
+        for (int i = 0; i < 5; i++) guide.star[i] = Obj("Star" + (i + 1), parent: resultsPanel);
         foreach (GameObject star in guide.star) star.AddComponent<Image>();
         guide.particles = Obj("Particles", shown: false);
         guide.return_tag = returnTag;
         guide.return_tag_text = Label("ReturnTagText", returnTag);
-        addManager(bar.manager);
 
-        bar.playButton = Target("PlayButton", y: 2f, z: 1f);
-        bar.mainButton = Target("MainButton", y: 2f, z: 1.5f);
-        bar.grinderButton = Target("GrinderButton", "GRINDER_BUTTON", colliderOn: false, x: 2f, y: 3.5f);
-        Target("MachineButton", "MACHINE_BUTTON", colliderOn: false, x: -1f, y: 4f);
-        Target("SteamButton", "MACHINE_STEAM_BUTTON", colliderOn: false, x: -1.5f, y: 4f);
-        bar.burst = Obj("BurstEffect");
-        bar.steam = Obj("SteamEffect");
-        bar.flare = Obj("FlareEffect");
-        bar.powder = Obj("CoffeePowder", shown: false);
-        bar.moviePanel = Obj("MoviePanel", shown: false);
-        bar.moviePanel.AddComponent<Animation>();
-        bar.moviePanel.AddComponent<VideoPlayer>();
-        bar.timerPanel = Obj("TimerPanel", shown: false);
-        bar.timerText = Label("TimerText", bar.timerPanel);
-        bar.barGrinder = Obj("TimerBarGrinder", shown: false);
-        bar.barSteam = Obj("TimerBarSteam", shown: false);
-        bar.barCoffee = Obj("TimerBarCoffee", shown: false);
-        return bar;
+        T manager = go.AddComponent<T>();
+        dynamic play = manager;
+        play.resultsPanel = resultsPanel;
+        GameObject playButton = play.playButton = Target("PlayButton", y: 2f, z: 1f);
+        GameObject mainButton = play.mainButton = Target("MainButton", y: 2f, z: 1.5f);
+        GameObject grinderButton = play.grinderButton = Target("GrinderButton", "GRINDER_BUTTON", colliderOn: false, x: 2f, y: 3.5f);
+        GameObject machineButton = Target("MachineButton", "MACHINE_BUTTON", colliderOn: false, x: -1f, y: 4f);
+        GameObject steamButton = Target("SteamButton", "MACHINE_STEAM_BUTTON", colliderOn: false, x: -1.5f, y: 4f);
+        play.burstEffect = Obj("BurstEffect", shown: false);
+        play.steamEffect = Obj("SteamEffect", shown: false);
+        play.flareEffect = Obj("FlareEffect", shown: false);
+        play.coffeeFowder = Obj("CoffeePowder", shown: false);
+        play.moviePanel = Obj("MoviePanel", shown: false);
+        play.moviePanel.AddComponent<Animation>();
+        play.moviePanel.AddComponent<VideoPlayer>();
+        play.timerPanel = Obj("TimerPanel", shown: false);
+        play.timerText = Label("TimerText", play.timerPanel);
+        play.timerBarGrinder = Obj("TimerBarGrinder", shown: false);
+        play.timerBarSteam = Obj("TimerBarSteam", shown: false);
+        play.timerBarCoffee = Obj("TimerBarCoffee", shown: false);
+        play.OKSfx = Blank<AudioClip>("OK");
+        play.NOSfx = Blank<AudioClip>("NO");
+        play.pageSfx = Blank<AudioClip>("page");
+        play.grinderSfx = Blank<AudioClip>("grinder");
+        play.vClip = Blank<VideoClip>("movie");
+
+        Pointer.Button("play", playButton, () => play.OnclickToPlay());
+        Pointer.Button("main", mainButton, () => play.OnclickToMain());
+        Pointer.Button("grinder", grinderButton, () => play.OnGrinderButtonClick());
+        Pointer.Button("machine", machineButton, () => play.OnMachineButtonClick());
+        Pointer.Button("steam", steamButton, () => play.OnMachineSteamButtonClick());
+        return manager;
     }
 
     static void Item<T>(string name, string tag, float x) where T : MonoBehaviour, new() =>
@@ -152,29 +153,9 @@ public static class Scenes
 
     static void BuildLatte()
     {
-        PlayManager play = null;
-        Bar bar = BuildBar(go => play = go.AddComponent<PlayManager>());
-        play.playButton = bar.playButton;
-        play.mainButton = bar.mainButton;
-        play.grinderButton = bar.grinderButton;
+        PlayManager play = BuildBar<PlayManager>();
         play.beansBasket = Blank<Material>("BeansFull");
-        play.burstEffect = bar.burst;
-        play.steamEffect = bar.steam;
-        play.flareEffect = bar.flare;
-        play.coffeeFowder = bar.powder;
-        play.moviePanel = bar.moviePanel;
         play.latteArt = Obj("LatteArt", shown: false);
-        play.OKSfx = bar.ok;
-        play.NOSfx = bar.no;
-        play.pageSfx = bar.page;
-        play.grinderSfx = bar.grind;
-        play.vClip = bar.clip;
-        play.timerText = bar.timerText;
-        play.timerPanel = bar.timerPanel;
-        play.resultsPanel = bar.resultsPanel;
-        play.timerBarGrinder = bar.barGrinder;
-        play.timerBarSteam = bar.barSteam;
-        play.timerBarCoffee = bar.barCoffee;
 
         Item<LookItem>("Milk", "MILK", -3f);
         Item<LookItem>("Pitcher", "PITCHER", -2.5f);
@@ -186,36 +167,15 @@ public static class Scenes
         Item<LookItem>("Grinder", "GRINDER", 2f);
         Obj("BeansBasket", "BEANS_BASKET", x: 2f, y: 4f).AddComponent<MeshRenderer>();
         Obj("MilkFull", "MILK_FULL", x: -3f, y: 3f);
-        Buttons(bar, play.OnclickToPlay, play.OnclickToMain, play.OnGrinderButtonClick, play.OnMachineButtonClick, play.OnMachineSteamButtonClick);
     }
 
     static void BuildEspresso()
     {
-        PlayManager2 play = null;
-        Bar bar = BuildBar(go => play = go.AddComponent<PlayManager2>());
-        play.playButton = bar.playButton;
-        play.mainButton = bar.mainButton;
-        play.grinderButton = bar.grinderButton;
-        play.burstEffect = bar.burst;
-        play.steamEffect = bar.steam;
-        play.flareEffect = bar.flare;
-        play.coffeeFowder = bar.powder;
-        play.moviePanel = bar.moviePanel;
+        PlayManager2 play = BuildBar<PlayManager2>();
         play.hotWater = Obj("HotWater", shown: false);
         play.grinder_powder = Obj("GrinderPowder", shown: false);
         for (int i = 0; i < 6; i++) play.espresso[i] = Obj("Espresso" + (i + 1), shown: false);
         play.crema = Obj("Crema", shown: false);
-        play.OKSfx = bar.ok;
-        play.NOSfx = bar.no;
-        play.pageSfx = bar.page;
-        play.grinderSfx = bar.grind;
-        play.vClip = bar.clip;
-        play.timerText = bar.timerText;
-        play.timerPanel = bar.timerPanel;
-        play.resultsPanel = bar.resultsPanel;
-        play.timerBarGrinder = bar.barGrinder;
-        play.timerBarSteam = bar.barSteam;
-        play.timerBarCoffee = bar.barCoffee;
 
         Item<LookItem2>("Dishcloth", "DISHCLOTH", -3f);
         Item<LookItem2>("Shot1", "SHOT1", -2.5f);
@@ -225,15 +185,5 @@ public static class Scenes
         Item<LookItem2>("Mug", "MUG", 0.5f);
         Item<LookItem2>("Filter", "FILTER", 1f);
         Item<LookItem2>("Grinder", "GRINDER", 2f);
-        Buttons(bar, play.OnclickToPlay, play.OnclickToMain, play.OnGrinderButtonClick, play.OnMachineButtonClick, play.OnMachineSteamButtonClick);
-    }
-
-    static void Buttons(Bar bar, Action play, Action main, Action grinder, Action machine, Action steam)
-    {
-        Pointer.Button("play", bar.playButton, play);
-        Pointer.Button("main", bar.mainButton, main);
-        Pointer.Button("grinder", bar.grinderButton, grinder);
-        Pointer.Button("machine", GameObject.FindGameObjectWithTag("MACHINE_BUTTON"), machine);
-        Pointer.Button("steam", GameObject.FindGameObjectWithTag("MACHINE_STEAM_BUTTON"), steam);
     }
 }

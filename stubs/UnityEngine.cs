@@ -130,7 +130,8 @@ namespace UnityEngine
 
         public override string ToString() => name;
 
-        /// <summary>A copy of the object's name and tag at the given place; placeholders carry no other parts.</summary>
+        /// <summary>A shown copy of the object's name and tag at the given place, as a prefab is
+        /// instantiated; placeholders carry no other parts.</summary>
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
             GameObject copy = new GameObject(original.name + "(Clone)") { tag = original.tag };
