@@ -252,7 +252,6 @@ namespace UnityEngine
         internal override bool Destroyed => destroyed || gameObject.Destroyed;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
     }
 
     public class MonoBehaviour : Component
