@@ -13,11 +13,9 @@ public static class OVRInput
 
     public static Controller GetConnectedControllers() => connected;
 
-    public static Quaternion GetLocalControllerRotation(Controller controller) =>
-        (connected & controller) != 0 ? localRotation : Quaternion.identity;
+    public static Quaternion GetLocalControllerRotation(Controller controller) => localRotation;
 
-    public static Vector3 GetLocalControllerPosition(Controller controller) =>
-        (connected & controller) != 0 ? localPosition : new Vector3(0f, 0f, 0f);
+    public static Vector3 GetLocalControllerPosition(Controller controller) => localPosition;
 }
 
 public static class OVRPlugin
