@@ -37,7 +37,7 @@ public class LocalSceneManager : MonoBehaviour
         Vector3 startPosition = new Vector3(0f, 0f, 0f);
         GameObject.FindGameObjectWithTag("Player").transform.position = startPosition;
         Quaternion startRotation = GameObject.FindGameObjectWithTag("Player").transform.rotation;
-        startRotation.y = 0f;
+        startRotation = Quaternion.Euler(new Vector3(startRotation.eulerAngles.x, 0f, startRotation.eulerAngles.z));
         GameObject.FindGameObjectWithTag("Player").transform.rotation = startRotation;
 
         sLoader = GameObject.FindGameObjectWithTag("SCENELOADER").GetComponent<SceneLoader>();

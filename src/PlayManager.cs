@@ -73,6 +73,7 @@ public class PlayManager : MonoBehaviour
     private bool isReadyLatteArt;
     private bool isReadyMachine;
     private bool isReadyEspresso;
+    private bool isDoneTamping;
 
     private bool isSetFilterToGrinder;
 
@@ -95,7 +96,7 @@ public class PlayManager : MonoBehaviour
         Vector3 playerPos = new Vector3(0.0f, 4.0f, 6.09f);
         GameObject.FindGameObjectWithTag("Player").transform.position = playerPos;
         Quaternion rot = GameObject.FindGameObjectWithTag("Player").transform.rotation;
-        rot.y += 180;
+        rot *= Quaternion.Euler(new Vector3(0, 180, 0));
         GameObject.FindGameObjectWithTag("Player").transform.rotation = rot;
 
         reticle = GameObject.FindGameObjectWithTag("RETICLE");
@@ -498,7 +499,7 @@ public class PlayManager : MonoBehaviour
         {
             StartCoroutine(Tamping());
         }
-        else if (isReadyMachine && grippedItem.Equals("FILTER") && pointedItem.Equals("MACHINE"))
+        else if (isDoneTamping && grippedItem.Equals("FILTER") && pointedItem.Equals("MACHINE"))
         {
             StartCoroutine(SetUpFilterToMachine());
         }
@@ -760,7 +761,7 @@ public class PlayManager : MonoBehaviour
             anim.Play("tamping");
             yield return new WaitForSeconds(1.8f);
 
-            isReadyMachine = true;
+            isDoneTamping = true;
         }
 
         Instantiate(burstEffect, ITEM_OBJ[ITEM_FILTER].transform.position, Quaternion.identity);
@@ -774,7 +775,7 @@ public class PlayManager : MonoBehaviour
         PlayBeafSound(1);
 
         GameObject localGameObj = grippedGameObj;//start에서 gameObj는 null이 반환되서, 지역변수에 저장하고 사용
-        Animation anim = localGameObj.GetComponent<Animation>();
+        Animation anim = localGameObj == null ? null : localGameObj.GetComponent<Animation>();
         Animation anim1 = GameObject.FindGameObjectWithTag("MACHINE_BUTTON").GetComponent<Animation>();
 
         if (level4ReadyCount != 3)
@@ -785,7 +786,8 @@ public class PlayManager : MonoBehaviour
                 anim.Play("onmachine");
                 yield return new WaitForSeconds(1.4f);
 
-                level4ReadyCount++;
+                if (!isReadyCup) { level4ReadyCount++; }
+                isReadyCup = true;
 
                 ITEM_OBJ[ITEM_CUP].GetComponent<Collider>().enabled = true;
             }

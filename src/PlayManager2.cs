@@ -121,7 +121,7 @@ public class PlayManager2 : MonoBehaviour
         Vector3 pos = new Vector3(-0.04f, 4f, 4.9f);
         GameObject.FindGameObjectWithTag("Player").transform.position = pos;
         Quaternion rot = GameObject.FindGameObjectWithTag("Player").transform.rotation;
-        rot.y += 180;
+        rot *= Quaternion.Euler(new Vector3(0, 180, 0));
         GameObject.FindGameObjectWithTag("Player").transform.rotation = rot;
         reticle = GameObject.FindGameObjectWithTag("RETICLE");
         pointController = GameObject.FindGameObjectWithTag("CTLPOINTER");

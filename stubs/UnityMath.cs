@@ -52,6 +52,20 @@ namespace UnityEngine
             return qy * qx * qz;
         }
 
+        /// <summary>The angles that Euler turns back into this rotation, each in [0, 360).</summary>
+        public Vector3 eulerAngles
+        {
+            get
+            {
+                double ax = Math.Asin(Math.Clamp(-2.0 * (y * z - x * w), -1.0, 1.0));
+                double ay = Math.Atan2(2.0 * (x * z + y * w), 1.0 - 2.0 * (x * x + y * y));
+                double az = Math.Atan2(2.0 * (x * y + z * w), 1.0 - 2.0 * (x * x + z * z));
+                return new Vector3(Degrees(ax), Degrees(ay), Degrees(az));
+            }
+        }
+
+        static float Degrees(double radians) => (float)((radians * 180.0 / Math.PI + 360.0) % 360.0);
+
         static Quaternion Axis(float degrees, float ax, float ay, float az)
         {
             double half = degrees * Math.PI / 360.0;

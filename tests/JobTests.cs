@@ -32,6 +32,13 @@ public class JobTests
         "down SHOT1", "look MUG", "up", "wait 7.5",
     };
 
+    static readonly string[] LatteTestingTamped =
+    {
+        "down BEANS", "look GRINDER", "up", "wait 1.5",
+        "down FILTER", "look GRINDER", "up", "wait 1.5", "click grinder", "wait 10",
+        "down TAMPER", "look FILTER", "up", "wait 2",
+    };
+
     [Fact]
     public void LicenceStartRefusesAndQuits()
     {
@@ -185,12 +192,9 @@ public class JobTests
     public void LatteTestingEndsInResults()
     {
         Load("scLatteTest", menu: 1, mode: 2);
-        Do("wait 3", "click play",
-            "down MILK", "look CUP", "up",
-            "down BEANS", "look GRINDER", "up", "wait 1.5",
-            "down FILTER", "look GRINDER", "up", "wait 1.5", "click grinder", "wait 10",
-            "down TAMPER", "look FILTER", "up", "wait 2",
-            "down FILTER", "look MACHINE", "up", "wait 1.5",
+        Do("wait 3", "click play", "down MILK", "look CUP", "up");
+        Do(LatteTestingTamped);
+        Do("down FILTER", "look MACHINE", "up", "wait 1.5",
             "down CUP", "look MACHINE", "up", "wait 1.5", "click machine", "wait 8.5",
             "down MILK", "look PITCHER", "up", "wait 2",
             "down PITCHER", "look MACHINE", "up", "wait 2", "click steam", "wait 20.5",
@@ -199,6 +203,16 @@ public class JobTests
         Assert.Contains("The number of malfunctions is 1", Text("ResultsBody"));
         Assert.True(Shown("ResultsPanel"));
         Assert.Equal("Go to start menu", Text("ReturnTagText"));
+
+        // Cup first: the machine button waits for the filter; a wrong drop then still leaves it brewing.
+        Load("scLatteTest", menu: 1, mode: 2);
+        Do("wait 3", "click play");
+        Do(LatteTestingTamped);
+        Do("down CUP", "look MACHINE", "up", "wait 1.5", "click machine");
+        Assert.Equal(0, Count("Machine button clicked"));
+        Do("down FILTER", "look MACHINE", "up", "wait 1.5",
+            "down MILK", "look TAMPER", "up", "click machine", "wait 8.5");
+        Assert.Equal(1, Count("hidden: TimerBarCoffee"));
     }
 
     [Fact]
