@@ -122,7 +122,7 @@ public class LocalSceneManager : MonoBehaviour
         PlayerPrefs.SetInt("gamemenu", menu);
         PlayerPrefs.Save();
 
-        StartCoroutine(ChaneGroup());
+        StartCoroutine(ChangeGroup());
     }
 
     public void OnClickModeBtn(int mode)
@@ -150,7 +150,7 @@ public class LocalSceneManager : MonoBehaviour
         }       
     }
 
-    IEnumerator ChaneGroup()
+    IEnumerator ChangeGroup()
     {
         // Keeps the menu panel up 0.2 s after the click before showing the mode panel.
         yield return new WaitForSeconds(0.2f);

@@ -363,7 +363,7 @@ public class PlayManager : MonoBehaviour
     #endregion
 
     #region Private Methods
-    void PlayBeafSound(int type)
+    void PlayBeepSound(int type)
     {
         if (type == 1)//0 : ERROR, 1: OK
             aSource.PlayOneShot(OKSfx, 1.0f);
@@ -384,7 +384,7 @@ public class PlayManager : MonoBehaviour
     #endregion
 
     // Update is called once per frame
-    #region Updae Methods
+    #region Update Methods
     void Update()
     {      
         if (isGripped)
@@ -442,7 +442,7 @@ public class PlayManager : MonoBehaviour
             if (isGrinderReady)
                 StartCoroutine(FilterToGrinder());
             else
-                PlayBeafSound(0);
+                PlayBeepSound(0);
         }
         
     }
@@ -510,14 +510,14 @@ public class PlayManager : MonoBehaviour
         else
         {
             falseCount++;
-            PlayBeafSound(0);
+            PlayBeepSound(0);
             ResetPosition();
         }
     }
 
     IEnumerator StartGrinder()
     {
-        PlayBeafSound(1);
+        PlayBeepSound(1);
 
         Animation anim = ITEM_OBJ[ITEM_FILTER].GetComponent<Animation>();
         Animation anim1 = GameObject.FindGameObjectWithTag("GRINDER_BUTTON").GetComponent<Animation>();
@@ -545,7 +545,7 @@ public class PlayManager : MonoBehaviour
 
     IEnumerator SetUpFilterToGrinder()
     {
-        PlayBeafSound(1);
+        PlayBeepSound(1);
 
         Animation anim = ITEM_OBJ[ITEM_FILTER].GetComponent<Animation>();
         anim.Play("SetupFilter");
@@ -567,7 +567,7 @@ public class PlayManager : MonoBehaviour
 
     IEnumerator SetUpCup()
     {
-        PlayBeafSound(1);
+        PlayBeepSound(1);
 
         Animation anim = ITEM_OBJ[ITEM_CUP].GetComponent<Animation>();
         anim.Play("onmachine");
@@ -587,7 +587,7 @@ public class PlayManager : MonoBehaviour
 
     IEnumerator SetUpFilterToMachine()
     {
-        PlayBeafSound(1);
+        PlayBeepSound(1);
 
         Animation anim = ITEM_OBJ[ITEM_FILTER].GetComponent<Animation>();
 
@@ -653,7 +653,7 @@ public class PlayManager : MonoBehaviour
         }
         else
         {
-            PlayBeafSound(0);
+            PlayBeepSound(0);
             ResetPosition();
             SetItemHighlight(false, gameLevel);
         }
@@ -661,7 +661,7 @@ public class PlayManager : MonoBehaviour
 
     IEnumerator FillUpBeans()
     {
-        PlayBeafSound(1);
+        PlayBeepSound(1);
 
         Animation anim = ITEM_OBJ[ITEM_BEANS].GetComponent<Animation>();
 
@@ -695,7 +695,7 @@ public class PlayManager : MonoBehaviour
 
     IEnumerator FilterToGrinder()
     {
-        PlayBeafSound(1);
+        PlayBeepSound(1);
 
         Animation anim = ITEM_OBJ[ITEM_FILTER].GetComponent<Animation>();
         Animation anim1 = GameObject.FindGameObjectWithTag("GRINDER_BUTTON").GetComponent<Animation>();
@@ -740,7 +740,7 @@ public class PlayManager : MonoBehaviour
 
     IEnumerator Tamping()
     {
-        PlayBeafSound(1);
+        PlayBeepSound(1);
 
         Animation anim = ITEM_OBJ[ITEM_TAMPER].GetComponent<Animation>();
 
@@ -772,7 +772,7 @@ public class PlayManager : MonoBehaviour
 
     IEnumerator SetUpMachine()
     {
-        PlayBeafSound(1);
+        PlayBeepSound(1);
 
         GameObject localGameObj = grippedGameObj;//start에서 gameObj는 null이 반환되서, 지역변수에 저장하고 사용
         Animation anim = localGameObj == null ? null : localGameObj.GetComponent<Animation>();
@@ -844,7 +844,7 @@ public class PlayManager : MonoBehaviour
 
     IEnumerator FillUpMilk()
     {
-        PlayBeafSound(1);
+        PlayBeepSound(1);
 
         Animation anim = ITEM_OBJ[ITEM_MILK].GetComponent<Animation>();
 
@@ -864,7 +864,7 @@ public class PlayManager : MonoBehaviour
 
     IEnumerator Steaming()
     {
-        PlayBeafSound(1);
+        PlayBeepSound(1);
 
         Animation anim = ITEM_OBJ[ITEM_PITCHER].GetComponent<Animation>();
 
@@ -916,7 +916,7 @@ public class PlayManager : MonoBehaviour
 
     IEnumerator LatteArt()
     {
-        PlayBeafSound(1);
+        PlayBeepSound(1);
 
         Animation anim = ITEM_OBJ[ITEM_PITCHER].GetComponent<Animation>();
 

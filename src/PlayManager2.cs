@@ -323,7 +323,7 @@ public class PlayManager2 : MonoBehaviour
         ITEM_OBJ[item].GetComponent<Collider>().enabled = true;
     }
 
-    void PlayBeafSound(int type)
+    void PlayBeepSound(int type)
     {
         if (type == 1)
         {
@@ -382,7 +382,7 @@ public class PlayManager2 : MonoBehaviour
         }
         else
         {
-            PlayBeafSound(0);
+            PlayBeepSound(0);
         }
     }
 
@@ -446,7 +446,7 @@ public class PlayManager2 : MonoBehaviour
         else
         {
             falseCount++;
-            PlayBeafSound(0);
+            PlayBeepSound(0);
             ResetPosition();
         }
     }
@@ -500,7 +500,7 @@ public class PlayManager2 : MonoBehaviour
         }
         else
         {
-            PlayBeafSound(0);
+            PlayBeepSound(0);
             ResetPosition();
             SetItemHighlight(false, gameLevel);
         }
@@ -508,7 +508,7 @@ public class PlayManager2 : MonoBehaviour
 
     IEnumerator MakeAmericano()
     {
-        PlayBeafSound(1);
+        PlayBeepSound(1);
         ITEM_OBJ[ITEM_MUG].GetComponent<Collider>().enabled = false;
         Animation anim = ITEM_OBJ[ITEM_SHOT1].GetComponent<Animation>();
         Animation anim1 = ITEM_OBJ[ITEM_MUG].GetComponent<Animation>();
@@ -550,7 +550,7 @@ public class PlayManager2 : MonoBehaviour
 
     IEnumerator FillUpWater()
     {
-        PlayBeafSound(1);
+        PlayBeepSound(1);
         Animation anim = ITEM_OBJ[ITEM_MUG].GetComponent<Animation>();
         GameObject gameObj = GameObject.FindGameObjectWithTag("MACHINE_STEAM_BUTTON");
         Animation anim1 = gameObj.GetComponent<Animation>();
@@ -594,7 +594,7 @@ public class PlayManager2 : MonoBehaviour
 
     IEnumerator CleanUpFilter()
     {
-        PlayBeafSound(1);
+        PlayBeepSound(1);
         Animation anim = ITEM_OBJ[ITEM_DISHCLOTH].GetComponent<Animation>();
         anim.Play("cleanupfilter");
         yield return new WaitForSeconds(1.8f);
@@ -606,7 +606,7 @@ public class PlayManager2 : MonoBehaviour
 
     IEnumerator FilterToGrinder()
     {
-        PlayBeafSound(1);
+        PlayBeepSound(1);
         Animation anim = ITEM_OBJ[ITEM_FILTER].GetComponent<Animation>();
         Animation anim1 = ITEM_OBJ[ITEM_GRINDER].GetComponent<Animation>();
         if (!isGrinderReady)
@@ -650,7 +650,7 @@ public class PlayManager2 : MonoBehaviour
 
     IEnumerator Tamping()
     {
-        PlayBeafSound(1);
+        PlayBeepSound(1);
         Animation anim = ITEM_OBJ[ITEM_TAMPER].GetComponent<Animation>();
         if (gameMode == GameMode.LEARNING)
         {
@@ -674,7 +674,7 @@ public class PlayManager2 : MonoBehaviour
 
     IEnumerator SetUpMachine()
     {
-        PlayBeafSound(1);
+        PlayBeepSound(1);
         GameObject buttonGameObj = GameObject.FindGameObjectWithTag("MACHINE_BUTTON");
         Animation anim1 = buttonGameObj.GetComponent<Animation>();
         if (level4ReadyCount != 4)
