@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -35,10 +34,6 @@ public class GuidePanelMgr : MonoBehaviour
     /// fewer are assigned.
     /// </summary>
     public GameObject[] star = new GameObject[5];
-
-    static Dictionary<string, int> bs;
-
-    static Dictionary<string, int> bt;
 
 	// Use this for initialization
 	void Start ()

@@ -473,7 +473,7 @@ public class PlayManager : MonoBehaviour
     #region Play Methods
     void CheckConditionToPlay()
     {
-        Debug.Log("CheckConditionToPlay : " + grippedItem.ToString() + " " + pointedItem.ToString());
+        Debug.Log("CheckConditionToPlay : " + grippedItem + " " + pointedItem);
 
         if (!isReadyBeans && grippedItem.Equals("BEANS") && pointedItem.Equals("GRINDER"))
         {
@@ -613,7 +613,7 @@ public class PlayManager : MonoBehaviour
     #region Play Methods
     void CheckLevelToPlay()
     {
-        Debug.Log("CheckLevelToPlay : " + grippedItem.ToString() + " " + pointedItem.ToString());
+        Debug.Log("CheckLevelToPlay : " + grippedItem + " " + pointedItem);
 
         if (gameLevel == 1 && grippedItem.Equals("BEANS") && pointedItem.Equals("GRINDER"))
         {

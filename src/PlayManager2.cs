@@ -679,7 +679,6 @@ public class PlayManager2 : MonoBehaviour
         Animation anim1 = buttonGameObj.GetComponent<Animation>();
         if (level4ReadyCount != 4)
         {
-            GameObject grippedGameObj = this.grippedGameObj;
             Animation anim = grippedGameObj.GetComponent<Animation>();
             if (grippedItem.Equals("SHOT1"))
             {
